@@ -1,0 +1,61 @@
+using UnityEngine;
+using TMPro;
+using BayatGames.SaveGameFree;
+using DG.Tweening;
+
+/// <summary>
+/// Shop version of flip select: stays in the scene and animates the score instead of reloading.
+/// </summary>
+public class On_ShopSelectFlip : MonoBehaviour
+{
+	public int flipIndex, price, levelUnlock;
+	public GameObject priceText, unlockText, checkmark;
+	public GM_Shop GM;
+
+	bool isBought, isSelected;
+	void Start()
+	{
+		isBought = SaveGame.Load<bool>("flip_"+flipIndex+"_bought");
+		isSelected = GM.flipIndex == flipIndex ? true : false;
+
+		if(isSelected == true || isBought == true)
+		{
+			priceText.SetActive(false);
+			unlockText.SetActive(false);
+			if(isSelected == true)
+			{
+				checkmark.SetActive(true);
+			}
+		}
+	}
+
+	public void OnTouch()
+	{
+		// A bought flip can always be selected; a new one needs the unlock level and enough
+		// points.
+		if((GM.maxLevel >= levelUnlock && GM.scoreTotal >= price) || isBought == true)
+		{
+			if(isSelected == false)
+			{
+				priceText.SetActive(false);
+				unlockText.SetActive(false);
+				checkmark.SetActive(true);
+
+				GM.SetFlipCheckmark(flipIndex);
+
+				SaveGame.Save<int>("flip", flipIndex);//save the flip picker
+				if(isBought == false)
+				{
+					// The save gets the final score at once, e.g. 5000 − 1200 = 3800, while the
+					// tween counts the display down over 0.75 s.
+					int sc = GM.scoreTotal - price;
+					SaveGame.Save<int>("score", sc);
+					SaveGame.Save<bool>("flip_"+flipIndex+"_bought", true);
+					DOTween.To(()=> GM.scoreTotal, x=> GM.scoreTotal = x, sc, .75f).OnUpdate(()=>{GM.scoreText.text = "" + GM.scoreTotal;});
+				}
+				// Makes the start screen show on the next load of the main scene.
+				SaveGame.Save<bool>("show_start_screen", true);
+			}
+		}
+	}
+}
