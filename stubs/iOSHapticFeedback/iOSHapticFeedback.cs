@@ -1,0 +1,13 @@
+// Stand-in for the iOSHapticFeedback plug-in: there is no haptic engine here.
+using UnityEngine;
+
+public class iOSHapticFeedback
+{
+    public enum iOSFeedbackType { SelectionChange, ImpactLight, ImpactMedium, ImpactHeavy, Success, Warning, Failure, None }
+
+    public static iOSHapticFeedback Instance { get; } = new iOSHapticFeedback();
+
+    public bool IsSupported() => false;
+
+    public void Trigger(iOSFeedbackType feedbackType) => Engine.Log("haptic: " + feedbackType);
+}
