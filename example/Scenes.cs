@@ -106,14 +106,22 @@ public static class Scenes
         gm.pool4_cs.tasks3 = new[] { Goal("depth", 4), Goal("entry", 6) };
         gm.pool4_cs.tasks4 = new[] { Goal("duck", 1), Goal("depth", 3) };
         gm.pool4_cs.tasks5 = new[] { Goal("flips", 1.5f), Goal("entry", 6), Goal("depth", 5) };
-        string[] kinds = { "depth", "flips", "entry", "duck", "duckDepth", "touchdown" };
+        // The mixed levels' eight goal sets per sub-level; below level 13 only the last two are drawn.
         for (int s = 1; s <= 5; s++)
-            for (int i = 1; i <= 8; i++)
+        {
+            Tasks[][] sets =
             {
-                var set = new List<Tasks> { Goal(kinds[(i - 1) % 3], s * (i % 3 == 2 ? 0.5f : 2)), Goal(kinds[i % 3 + (i > 4 ? 3 : 0)], i > 4 ? 1 : s * 0.5f + 4) };
-                if (i == 8) set.Add(Goal("depth", 3 + s));
-                typeof(GM).GetField($"goals_{s}_{i}").SetValue(gm, set.ToArray());
-            }
+                new[] { Goal("depth", 2 * s), Goal("flips", 0.5f * s) },
+                new[] { Goal("flips", 0.5f * s), Goal("entry", 5) },
+                new[] { Goal("entry", 5), Goal("depth", 2 * s) },
+                new[] { Goal("duck", 1), Goal("entry", 5) },
+                new[] { Goal("depth", 2 * s), Goal("touchdown", 1) },
+                new[] { Goal("flips", 0.5f * s), Goal("depth", 2 * s) },
+                new[] { Goal("duck", 1), Goal("depth", 2 * s) },
+                new[] { Goal("flips", 0.5f * s), Goal("entry", 6), Goal("depth", 2 * s) },
+            };
+            for (int i = 1; i <= 8; i++) typeof(GM).GetField($"goals_{s}_{i}").SetValue(gm, sets[i - 1]);
+        }
 
         gm.locations = new GameObject[3];
         for (int i = 0; i < 3; i++)
@@ -168,7 +176,7 @@ public static class Scenes
         Box(Obj("GroundRight", pool.transform, tag: "ground"), new Vector3(20, 1, 60), new Vector3(12, -0.5f, 0));
         Box(Obj("GroundFar", pool.transform, tag: "ground"), new Vector3(4, 1, 27), new Vector3(0, -0.5f, 16.5f));
         Box(Obj("GroundNear", pool.transform, tag: "ground"), new Vector3(4, 1, 27), new Vector3(0, -0.5f, -16.5f));
-        var duck = Obj("Duck", pool.transform, new Vector3(0, 0.1f, 2.2f), "duck");
+        var duck = Obj("Duck", pool.transform, new Vector3(0, 0.1f, 1.2f), "duck");
         duck.AddComponent<Duck>();
         var rb = duck.AddComponent<Rigidbody>();
         rb.useGravity = false; rb.mass = 1; rb.drag = 2;
@@ -293,6 +301,8 @@ public static class Scenes
         var onPause = Comp<On_Pause>(pauseButton);
         onPause.pause = pausePanel;
         pauseButton.onClick.AddListener(onPause.OnTouch);
+        // Child 0 is the dialog box that pausing hides.
+        Ui("Dialog", pausePanel);
         Text("PauseHint", pausePanel, "PAUSED");
         var cont = Btn("ButtonContinue", pausePanel, null);
         var onContinue = Comp<On_Continue>(cont);
