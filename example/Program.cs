@@ -34,7 +34,6 @@ public static class Program
                 case "click": Engine.Click(words[1]); break;
                 case "slide": Engine.Slide(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); break;
                 case "show": Show(); break;
-                case "trace": { var d = UnityEngine.Object.FindObjectsOfType(typeof(Diver))[0] as Diver; for (int k = 0; k < int.Parse(words[1]); k++) { Engine.Wait(0.1f); Console.WriteLine($"t={Time.time:0.00} pos={d.transform.position} eul={d.transform.eulerAngles} v={d.rb.velocity} w={d.rb.angularVelocity} flips={d.flipCount} depth={d.depth} entry={d.entryScore}"); } break; }
                 default: Console.WriteLine("unknown command: " + words[0]); break;
             }
         }

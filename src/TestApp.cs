@@ -19,13 +19,13 @@ public class TestApp : MonoBehaviour
     [HideInInspector] public float yValue;
     [HideInInspector] public float zValue;
     [HideInInspector] public float fovValue;
-    GM GM;
     int floorIndex;
     static readonly string[] hideKeys = { "ta_hide_clouds", "ta_hide_diver", "ta_hide_other_divers", "ta_hide_spectators", "ta_hide_ui" };
 
-    void Awake()
+    // GM calls in from its Awake, which may come before this object's.
+    GM GM
     {
-        GM = GameObject.FindGameObjectWithTag("GM").GetComponent<GM>();
+        get { return GameObject.FindGameObjectWithTag("GM").GetComponent<GM>(); }
     }
 
     public void ShowPanel()
