@@ -79,6 +79,7 @@ public class JobTests
         Assert.True(gm.diver_cs.demolition.activeInHierarchy);
         Assert.Null(gm.diver_cs.demolition.transform.parent);
         Assert.Equal("TRY AGAIN", Text("GoLabel"));
+        Assert.Equal("9", Saved("attempts"));
     }
 
     [Fact]
