@@ -83,6 +83,23 @@ public static class Scenes
 
     static Tasks Goal(string name, float target) => new Tasks { taskName = name, taskTargetValue = target };
 
+    // The five flip styles: the price and the level that unlocks each.
+    static readonly (int price, int unlock)[] flipPrices = { (0, 0), (500, 2), (1000, 3), (1500, 4), (2000, 5) };
+
+    // A button a flip style, with its price, unlock level and checkmark; wire adds the handler.
+    static GameObject[] FlipButtons(string button, string label, Transform parent, Action<Button, int, GameObject, GameObject, GameObject> wire)
+    {
+        var checkmarks = new GameObject[5];
+        for (int i = 0; i < 5; i++)
+        {
+            var b = Btn(button + (i + 1), parent, null);
+            checkmarks[i] = Ui(label + "Checkmark" + (i + 1), b.transform, false).gameObject;
+            wire(b, i, Text(label + "Price" + (i + 1), b.transform, "" + flipPrices[i].price).gameObject,
+                Text(label + "Unlock" + (i + 1), b.transform, "LEVEL " + flipPrices[i].unlock).gameObject, checkmarks[i]);
+        }
+        return checkmarks;
+    }
+
     // ---- s0: the game ----
     static void BuildGame()
     {
@@ -281,18 +298,13 @@ public static class Scenes
         gm.highscoresButton = (RectTransform)Btn("ButtonHighScores", bottom, () => { }).transform;
         settings.buttons = BuildSettingsButtons(settingsBg);
 
-        var prices = new[] { (0, 0), (500, 2), (1000, 3), (1500, 4), (2000, 5) };
-        gm.flipCheckmarks = new GameObject[5];
-        for (int i = 0; i < 5; i++)
+        gm.flipCheckmarks = FlipButtons("ButtonFlip", "", gm.flipSelect.transform, (b, i, price, unlock, checkmark) =>
         {
-            var b = Btn("ButtonFlip" + (i + 1), gm.flipSelect.transform, null);
             var flip = Comp<On_SelectFlip>(b);
             b.onClick.AddListener(flip.OnTouch);
-            flip.GM = gm; flip.flipIndex = i + 1; flip.price = prices[i].Item1; flip.levelUnlock = prices[i].Item2;
-            flip.priceText = Text("Price" + (i + 1), b.transform, "" + prices[i].Item1).gameObject;
-            flip.unlockText = Text("Unlock" + (i + 1), b.transform, "LEVEL " + prices[i].Item2).gameObject;
-            flip.checkmark = gm.flipCheckmarks[i] = Ui("Checkmark" + (i + 1), b.transform, false).gameObject;
-        }
+            flip.GM = gm; flip.flipIndex = i + 1; flip.price = flipPrices[i].price; flip.levelUnlock = flipPrices[i].unlock;
+            flip.priceText = price; flip.unlockText = unlock; flip.checkmark = checkmark;
+        });
 
         // Play.
         var pauseButton = Btn("ButtonPause", canvas, null, false);
@@ -394,18 +406,13 @@ public static class Scenes
         shop.scoreText = Text("ScoreText", canvas);
         shop.diver = diverBody; shop.diverSuite = diverSuite;
         shop.diverBodyShop = diverBodyShop; shop.diverSuiteShop = diverSuiteShop;
-        var prices = new[] { (0, 0), (500, 2), (1000, 3), (1500, 4), (2000, 5) };
-        shop.flipCheckmarks = new GameObject[5];
-        for (int i = 0; i < 5; i++)
+        shop.flipCheckmarks = FlipButtons("ShopFlip", "Shop", canvas, (b, i, price, unlock, checkmark) =>
         {
-            var b = Btn("ShopFlip" + (i + 1), canvas, null);
             var flip = Comp<On_ShopSelectFlip>(b);
             b.onClick.AddListener(flip.OnTouch);
-            flip.GM = shop; flip.flipIndex = i + 1; flip.price = prices[i].Item1; flip.levelUnlock = prices[i].Item2;
-            flip.priceText = Text("ShopPrice" + (i + 1), b.transform, "" + prices[i].Item1).gameObject;
-            flip.unlockText = Text("ShopUnlock" + (i + 1), b.transform, "LEVEL " + prices[i].Item2).gameObject;
-            flip.checkmark = shop.flipCheckmarks[i] = Ui("ShopCheckmark" + (i + 1), b.transform, false).gameObject;
-        }
+            flip.GM = shop; flip.flipIndex = i + 1; flip.price = flipPrices[i].price; flip.levelUnlock = flipPrices[i].unlock;
+            flip.priceText = price; flip.unlockText = unlock; flip.checkmark = checkmark;
+        });
         var back = Btn("ButtonBack", canvas, null);
         back.onClick.AddListener(Comp<On_ButtonFlipSelect>(back).OnTouch);
 
