@@ -9,9 +9,9 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, OutQuad, InOutSine, OutSine, OutBounce }
+    public enum Ease { Linear, OutQuad, InOutSine, OutSine, OutBounce }
     public enum LoopType { Restart, Yoyo }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, LocalAxisAdd }
     public delegate void TweenCallback();
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
@@ -34,7 +34,6 @@ namespace DG.Tweening
         public Tween SetUpdate(bool isIndependentUpdate) { unscaled = isIndependentUpdate; return this; }
         public Tween OnUpdate(TweenCallback action) { onUpdate = action; return this; }
         public Tween OnComplete(TweenCallback action) { onComplete = action; return this; }
-        public void Kill() { killed = true; }
 
         // Advances by dt; answers false once the tween is finished or dropped.
         internal bool Advance(float dt)

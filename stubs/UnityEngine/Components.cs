@@ -56,12 +56,9 @@ namespace UnityEngine
         public void Play() { isPlaying = true; }
     }
 
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-
     public class AnimatorControllerParameter
     {
         public string name;
-        public AnimatorControllerParameterType type = AnimatorControllerParameterType.Bool;
     }
 
     public class Animator : Behaviour

@@ -38,10 +38,7 @@ namespace UnityEngine.UI
         public Sprite sprite;
     }
 
-    public class Selectable : Behaviour
-    {
-        public bool interactable = true;
-    }
+    public class Selectable : Behaviour { }
 
     public class Button : Selectable
     {

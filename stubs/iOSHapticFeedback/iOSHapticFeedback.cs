@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class iOSHapticFeedback
 {
-    public enum iOSFeedbackType { SelectionChange, ImpactLight, ImpactMedium, ImpactHeavy, Success, Warning, Failure, None }
+    public enum iOSFeedbackType { ImpactLight, ImpactMedium, ImpactHeavy }
 
     public static iOSHapticFeedback Instance { get; } = new iOSHapticFeedback();
 
