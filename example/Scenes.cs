@@ -201,10 +201,12 @@ public static class Scenes
         return pool.transform;
     }
 
-    // A ring to fall through: the hole is a trigger, the rim is solid; both are tagged "ring".
+    // A ring to fall through: the hole is a trigger, the rim is solid; all are tagged "ring", and
+    // the ring moves sideways to and fro.
     static GameObject BuildRing(int index)
     {
-        var ring = Obj("Ring" + index, position: new Vector3(0, -0.3f - index * 0.5f, 1 + index * 0.3f));
+        var ring = Obj("Ring" + index, position: new Vector3(0, -0.3f - index * 0.5f, 1 + index * 0.3f), tag: "ring");
+        ring.AddComponent<DG.Tweening.DOTweenAnimation>().moveX = 1;
         Box(Obj("Hole", ring.transform, tag: "ring"), new Vector3(3, 0.4f, 2.4f), default, true);
         Box(Obj("RimFar", ring.transform, tag: "ring"), new Vector3(3, 0.4f, 0.6f), new Vector3(0, 0, 1.5f));
         return Engine.MakePrefab(ring);
@@ -275,7 +277,7 @@ public static class Scenes
         gm.levelUIIcons = new[] { "Mixed", "Depth", "Flips", "Duck", "Entry", "DuckDepth" }.Select(n => Sprite("Icon" + n)).ToArray();
         gm.levelUIText = Text("LevelCardText", gm.levelUI);
         gm.levelUIDescription = Text("LevelCardDescription", gm.levelUI);
-        gm.bonusText = Text("BonusText", canvas, "BONUS LEVEL", false).gameObject;
+        gm.bonusText = Text("BonusText", gm.levelUI, "BONUS LEVEL", false).gameObject;
         gm.playButton = (RectTransform)Comp<On_Play>(Btn("ButtonPlay", canvas, null)).transform;
         gm.playButton.GetComponent<Button>().onClick.AddListener(gm.playButton.GetComponent<On_Play>().OnTouch);
 

@@ -178,7 +178,7 @@ public class GM : MonoBehaviour
         abtests_cs = GameObject.FindGameObjectWithTag("abtests").GetComponent<ABTests>();
 
         soundIsOn = SaveGame.Load<bool>("sound_on");
-        vibrateIsOn = false;
+        vibrateIsOn = SaveGame.Load<bool>("vibrate_on");
 
         if (soundIsOn)
         {

@@ -32,25 +32,28 @@ public class On_ShopSelectFlip : MonoBehaviour
 	public void OnTouch()
 	{
 		// A bought flip can always be selected; a new one needs the unlock level and enough
-		// points.
-		if((GM.maxLevel >= levelUnlock && GM.scoreTotal >= price) || isBought == true)
+		// points. The saved score is the one to pay from: the shown one may still be counting down.
+		int score = SaveGame.Load<int>("score");
+		if((GM.maxLevel >= levelUnlock && score >= price) || isBought == true)
 		{
-			if(isSelected == false)
+			if(GM.flipIndex != flipIndex)
 			{
 				priceText.SetActive(false);
 				unlockText.SetActive(false);
 				checkmark.SetActive(true);
 
 				GM.SetFlipCheckmark(flipIndex);
+				GM.flipIndex = flipIndex;
 
 				SaveGame.Save<int>("flip", flipIndex);//save the flip picker
 				if(isBought == false)
 				{
 					// The save gets the final score at once, e.g. 5000 − 1200 = 3800, while the
 					// tween counts the display down over 0.75 s.
-					int sc = GM.scoreTotal - price;
+					int sc = score - price;
 					SaveGame.Save<int>("score", sc);
 					SaveGame.Save<bool>("flip_"+flipIndex+"_bought", true);
+					isBought = true;
 					DOTween.To(()=> GM.scoreTotal, x=> GM.scoreTotal = x, sc, .75f).OnUpdate(()=>{GM.scoreText.text = "" + GM.scoreTotal;});
 				}
 				// Makes the start screen show on the next load of the main scene.

@@ -32,14 +32,14 @@ public class JobTests
     [Fact]
     public void Play_slides_the_start_screen_off_and_unlocks_the_diver()
     {
-        var gm = Start("level=2 show_start_screen=true tutorial_is_shown=true");
+        var gm = Start("level=9 show_start_screen=true tutorial_is_shown=true");
         Engine.Wait(3);
         Assert.True(gm.diver_cs.dontUpdate);
         Engine.Click("ButtonPlay");
         Engine.Wait(1);
         Assert.False(gm.diver_cs.dontUpdate);
-        Assert.Equal("FLIPS\n<size=5.5>0.5", Text("Goal1"));
-        Assert.False(Active("ScorePanel") || Active("LevelCard"));
+        Assert.Equal("DUCK\n<size=5.5>1", Text("Goal1"));
+        Assert.False(Active("ScorePanel") || Active("LevelCard") || Active("BonusText"));
         Assert.True(Active("ButtonPause"));
     }
 
@@ -67,6 +67,11 @@ public class JobTests
         Assert.True(Active("GoalCross1") && Active("ButtonRestartTry"));
         Assert.Equal("9", Saved("attempts"));
         Assert.Null(Saved("score"));
+
+        Start("level=2 sublevel=3 attempts=1 tutorial_is_shown=true");
+        Dive();
+        Assert.Equal("LEVEL DOWN", Text("GoLabel"));
+        Assert.True(Logged("activity.showVideo"));
     }
 
     [Fact]
@@ -106,6 +111,11 @@ public class JobTests
         Assert.True(Active("Award0"));
         Assert.Contains("LORD OF\nTHE RINGS\n\n+200", Text("WellDoneText"));
         Assert.True(gm.score >= 200);
+
+        Start("level=7 tutorial_is_shown=true");
+        Dive(hold: 0.6f);
+        Assert.True(Logged("error: 失败哦"));
+        Assert.False(Active("Award0"));
     }
 
     [Fact]
@@ -178,6 +188,10 @@ public class JobTests
         Engine.Click("ButtonVibrate");
         Assert.Equal("true", Saved("vibrate_on"));
         Assert.True(gm.vibrateIsOn);
+        gm.ShowAwards(4);
+        Assert.True(Logged("vibrate"));
+
+        gm = Start("tutorial_is_shown=true vibrate_on=true");
         gm.ShowAwards(4);
         Assert.True(Logged("vibrate"));
     }
@@ -316,7 +330,20 @@ public class JobTests
         Engine.Wait(2);
         Assert.True(gm.psWin.gameObject.activeSelf);
         Assert.Equal(Color.green, gm.diver_cs.body_rd.materials[0].color);
-        Scenes.diverBody.color = Color.white;
+        Assert.Equal(Color.white, Scenes.diverBody.color);
+
+        float RingMove(string ab)
+        {
+            Start("level=7 tutorial_is_shown=true", ab);
+            Engine.Wait(0.1f);
+            Engine.Press();
+            var ring = GameObject.FindGameObjectWithTag("ring").transform;
+            float x = ring.position.x;
+            Engine.Wait(0.3f);
+            return ring.position.x - x;
+        }
+        Assert.Equal(0, RingMove("AB_stopRedRings"));
+        Assert.NotEqual(0, RingMove(""));
 
         gm = Start("level=2 tutorial_is_shown=true", "AB_skipDuration");
         Engine.Wait(30);
@@ -367,20 +394,27 @@ public class JobTests
     [Fact]
     public void Shop_buys_a_flip_counting_the_score_down_and_goes_back()
     {
-        Start("level=2 score=1200 show_start_screen=true tutorial_is_shown=true", "AB_addShop");
+        Start("level=3 score=2000 show_start_screen=true tutorial_is_shown=true", "AB_addShop");
         Engine.Click("ButtonShop");
         Assert.Equal("sShop", Engine.activeScene);
-        Engine.Click("ShopFlip3");
+        Engine.Click("ShopFlip4");
         Assert.Null(Saved("flip"));
         Engine.Click("ShopFlip2");
-        Engine.Wait(0.3f);
-        Assert.InRange(int.Parse(Text("ScoreText")), 701, 1199);
+        Engine.Wait(0.1f);
+        Assert.InRange(int.Parse(Text("ScoreText")), 1501, 1999);
+        Engine.Click("ShopFlip3");
         Engine.Wait(1);
-        Assert.Equal("700", Text("ScoreText"));
-        Assert.Equal(("2", "700", "true"), (Saved("flip"), Saved("score"), Saved("show_start_screen")));
+        Assert.Equal("500", Text("ScoreText"));
+        Assert.Equal(("3", "500", "true"), (Saved("flip"), Saved("score"), Saved("show_start_screen")));
+        Engine.Click("ShopFlip2");
+        Engine.Wait(1);
+        Assert.Equal(("2", "500"), (Saved("flip"), Text("ScoreText")));
+        Engine.Click("ShopFlip1");
+        Assert.Equal("1", Saved("flip"));
+        Assert.True(Active("ShopCheckmark1") && !Active("ShopCheckmark2") && !Active("ShopCheckmark3"));
         Engine.Click("ButtonBack");
         Assert.Equal("s0", Engine.activeScene);
-        Assert.Equal("700", Text("ScoreText"));
+        Assert.Equal("500", Text("ScoreText"));
     }
 
     [Fact]

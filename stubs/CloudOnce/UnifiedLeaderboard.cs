@@ -1,6 +1,5 @@
 // Stand-in for the CloudOnce leaderboard service (no platform leaderboard here): a submitted score
-// is logged, and the best one is kept.
-using System;
+// is logged.
 using UnityEngine;
 
 namespace CloudOnce
@@ -8,15 +7,9 @@ namespace CloudOnce
     public class UnifiedLeaderboard
     {
         readonly string id;
-        public long bestScore { get; private set; }
 
         public UnifiedLeaderboard(string internalID, string platformID) { id = platformID; }
 
-        public void SubmitScore(long score, Action<bool> onComplete = null)
-        {
-            if (score > bestScore) bestScore = score;
-            Engine.Log($"leaderboard {id}: {score}");
-            onComplete?.Invoke(true);
-        }
+        public void SubmitScore(long score) => Engine.Log($"leaderboard {id}: {score}");
     }
 }

@@ -19,7 +19,18 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material[] materials = new Material[0];
+        Material[] shared = new Material[0];
+        bool ownCopies;
+        // As in the engine, the first access gives the renderer its own copies of the shared materials.
+        public Material[] materials
+        {
+            get
+            {
+                if (!ownCopies) { shared = Array.ConvertAll(shared, m => new Material(m.name + " (Instance)") { color = m.color }); ownCopies = true; }
+                return shared;
+            }
+            set { shared = value; ownCopies = false; }
+        }
         public Material material { get => materials.Length > 0 ? materials[0] : null; set => materials = new[] { value }; }
     }
 
@@ -41,19 +52,17 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, time;
-        public bool mute, isPlaying;
+        public bool mute;
         public void Play()
         {
-            isPlaying = true;
             if (!mute) Engine.Log("sound: " + name);
         }
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
     }
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying;
-        public void Play() { isPlaying = true; }
+        public void Play() { }
     }
 
     public class AnimatorControllerParameter
@@ -73,7 +82,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Engine.Log("" + message);
         public static void LogError(object message) => Engine.Log("error: " + message);
     }
 
@@ -88,12 +96,16 @@ namespace UnityEngine
         public static void Vibrate() => Engine.Log("vibrate");
     }
 
-    // The phone's activity: no Android runtime here, so calls are logged and answers are defaults
-    // (no video ad is loaded).
+    // The phone's activity: no Android runtime here, so calls are logged; whether a video ad is
+    // loaded is answered as the ad SDK's stand-in answers it, anything else with the default.
     public class AndroidJavaObject
     {
         public void Call(string methodName, params object[] args) => Engine.Log("activity." + methodName);
-        public T Call<T>(string methodName, params object[] args) { Engine.Log("activity." + methodName); return default(T); }
+        public T Call<T>(string methodName, params object[] args)
+        {
+            Engine.Log("activity." + methodName);
+            return methodName == "hasVideoAds" ? (T)(object)VoodooSauce.IsRewardedVideoAvailable() : default(T);
+        }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

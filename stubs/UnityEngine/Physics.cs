@@ -112,8 +112,9 @@ namespace UnityEngine
                         Engine.SendToObject(b.gameObject, "OnCollisionEnter", Contact(a.gameObject, ba, Center(bb)));
                     }
                 }
+            // No exit is sent for a collider disabled, deactivated or destroyed inside a trigger.
             foreach (var (a, b) in touching.Where(p => !now.Contains(p)))
-                if ((a.isTrigger || b.isTrigger) && !a.destroyed && !b.destroyed)
+                if ((a.isTrigger || b.isTrigger) && colliders.Contains(a) && colliders.Contains(b))
                 {
                     Engine.SendToObject(a.gameObject, "OnTriggerExit", b);
                     Engine.SendToObject(b.gameObject, "OnTriggerExit", a);

@@ -61,14 +61,13 @@ namespace UnityEngine
             return new Vector3(local.x / s.x, local.y / s.y, local.z / s.z);
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform Find(string childName) => children.Find(c => c.gameObject.name == childName);
 
         public void Translate(float x, float y, float z) => position += rotation * new Vector3(x, y, z);
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void LookAt(Transform target) => rotation = Quaternion.LookRotation(target.position - position, Vector3.up);
+        public void LookAt(Transform target) => rotation = Quaternion.LookRotation(target.position - position);
     }
 
     public class RectTransform : Transform
