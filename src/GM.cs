@@ -1806,7 +1806,8 @@ public class GM : MonoBehaviour
             SaveGame.Save<bool>("show_start_screen", true);
         }
 
-        psNewLevel.Play();
+        // The level card destroys this effect 5 s after it plays.
+        if (psNewLevel != null) psNewLevel.Play();
         if (soundIsOn) levelUp.Play();
 
         if (subLevel < 5 || (subLevel == 5 && level > 6 && level % 2 != 0))

@@ -285,6 +285,15 @@ public class JobTests
         Assert.True(Logged("VoodooSauce.ShowRewardedVideo"));
         Assert.Equal("LEVEL UP", Text("GoLabel"));
         Assert.Equal(("2", "10"), (Saved("sublevel"), Saved("attempts")));
+
+        // The level card's effect is gone by then.
+        Start("level=2 show_start_screen=true tutorial_is_shown=true");
+        Engine.Wait(3);
+        Engine.Click("ButtonPlay");
+        Engine.Wait(30);
+        Dive(after: 2.5f);
+        Engine.Click("ButtonSkipLevel");
+        Assert.Equal(("2", "2"), (Saved("level"), Saved("sublevel")));
     }
 
     [Fact]

@@ -62,7 +62,16 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public void Play() { }
+        // As in the engine, a destroyed component can't be played.
+        public void Play()
+        {
+            if (destroyed) throw new MissingReferenceException("The object of type 'ParticleSystem' has been destroyed but you are still trying to access it.");
+        }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class AnimatorControllerParameter
