@@ -296,9 +296,9 @@ public class Diver : MonoBehaviour
 
         if (stage == 1 && Time.timeScale > 0)
         {
-            // sitRotPower grows each frame, so the board tilt speeds up the longer the press is
-            // held.
-            girlPivot.Rotate(girlPivot.right * sitRotPower);
+            // sitRotPower grows by 1 a second and is the tilt of a 60th of a second, so the board
+            // tilt speeds up the longer the press is held, at any frame rate.
+            girlPivot.Rotate(girlPivot.right * sitRotPower * Time.deltaTime * 60);
 
             sitRotPower += 1 * Time.deltaTime;
 

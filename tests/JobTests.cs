@@ -56,6 +56,15 @@ public class JobTests
         Assert.StartsWith("<color=#00FF00>LEVEL UP!", Text("WellDoneText"));
         Assert.True(Logged("leaderboard LEADERBOARD_ID_PLACEHOLDER: " + gm.score));
         Assert.Equal("2", Saved("sublevel"));
+
+        // The crouch tilts as far in the same time at half the frame step.
+        gm = Start("tutorial_is_shown=true");
+        Engine.Press(); Engine.Wait(0.5f);
+        float tilt = gm.diver_cs.girlPivot.eulerAngles.x;
+        gm = Start("tutorial_is_shown=true");
+        Time.timeScale = 0.5f;
+        Engine.Press(); Engine.Wait(1);
+        Assert.InRange(gm.diver_cs.girlPivot.eulerAngles.x, tilt - 0.5f, tilt + 0.5f);
     }
 
     [Fact]
