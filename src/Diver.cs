@@ -579,7 +579,7 @@ public class Diver : MonoBehaviour
 
                 foreach (Rigidbody rb in rbs)
                 {
-                    rb.AddForce(new Vector3(UnityEngine.Random.Range(-1, 1), UnityEngine.Random.Range(-1, -0.1f), UnityEngine.Random.Range(-1, 1)), ForceMode.Impulse);
+                    rb.AddForce(new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1, -0.1f), UnityEngine.Random.Range(-1f, 1f)), ForceMode.Impulse);
                 }
 
                 if (isUnderwater)
