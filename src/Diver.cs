@@ -140,7 +140,7 @@ public class Diver : MonoBehaviour
                 if (Input.GetMouseButtonDown(0))
                 {
                     // Only flipIndex 3 pushes along the opposite side of transform.up.
-                    int side = !GM.flipIndex.Equals(3) ? 1 : -1;
+                    int side = GM.flipIndex != 3 ? 1 : -1;
                     rb.AddForce(transform.up * side * jumpOffPower * Time.deltaTime * 5f, ForceMode.Impulse);
                 }
             }
@@ -177,7 +177,7 @@ public class Diver : MonoBehaviour
                 if (showTutorial && transform.position.z < 1.5f)
                 {
                     Time.timeScale = 0;
-                    GM.tutText.text = GM.loc_cs.texts[35];;
+                    GM.tutText.text = GM.loc_cs.texts[35];
                     return;
                 }
 

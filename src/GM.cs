@@ -184,9 +184,7 @@ public class GM : MonoBehaviour
         {
             // The street ambience starts at a random point so restarts do not replay the same
             // opening.
-            float clipLength = street.clip.length;
-            float val = UnityEngine.Random.Range(0f, clipLength);
-            street.time = val;
+            street.time = UnityEngine.Random.Range(0f, street.clip.length);
             street.Play();
         }
 
@@ -350,7 +348,7 @@ public class GM : MonoBehaviour
 
         // The scenery changes every six levels in a cycle of three. Levels 1 to 6 give locID 1, 7
         // to 12 give 2, 13 to 18 give 0, and 19 to 24 give 1 again.
-        int locID = Mathf.CeilToInt((float)level / 6f) % 3;
+        int locID = Mathf.CeilToInt(level / 6f) % 3;
         if (locID == 2)
         {
             locations[1].SetActive(true);
@@ -444,7 +442,7 @@ public class GM : MonoBehaviour
         }
         if (SaveGame.Load<bool>("ta_hide_diver"))
         {
-            diver_cs.diverBody.gameObject.SetActive(false);
+            diver_cs.diverBody.SetActive(false);
             testApp_cs.checkBoxes[1].isOn = false;
         }
         if (SaveGame.Load<bool>("ta_hide_other_divers"))
@@ -492,24 +490,24 @@ public class GM : MonoBehaviour
     /// </summary>
     IEnumerator SpawnCars()
     {
-        Transform newCar1 = Instantiate(cars[Random.Range(0, cars.Length)]) as Transform;
+        Transform newCar1 = Instantiate(cars[Random.Range(0, cars.Length)]);
         newCar1.Rotate(0, 90, 0);
         newCar1.position = new Vector3(5, pool_cs.transform.position.y, Random.Range(19f, 20f));
         newCar1.DOMoveX(60, 5.5f);
         Destroy(newCar1.gameObject, 11);
-        Transform newCar2 = Instantiate(cars[Random.Range(0, cars.Length)]) as Transform;
+        Transform newCar2 = Instantiate(cars[Random.Range(0, cars.Length)]);
         newCar2.Rotate(0, -90, 0);
         newCar2.position = new Vector3(5, pool_cs.transform.position.y, Random.Range(-6.5f, -5.5f));
         newCar2.DOMoveX(-50, 5.5f);
         Destroy(newCar2.gameObject, 11);
         while (true)
         {
-            Transform newCar3 = Instantiate(cars[Random.Range(0, cars.Length)]) as Transform;
+            Transform newCar3 = Instantiate(cars[Random.Range(0, cars.Length)]);
             newCar3.Rotate(0, 90, 0);
             newCar3.position = new Vector3(-50, pool_cs.transform.position.y, Random.Range(19f, 20f));
             newCar3.DOMoveX(60, Random.Range(10f, 11f));
             Destroy(newCar3.gameObject, 11);
-            Transform newCar4 = Instantiate(cars[Random.Range(0, cars.Length)]) as Transform;
+            Transform newCar4 = Instantiate(cars[Random.Range(0, cars.Length)]);
             newCar4.Rotate(0, -90, 0);
             newCar4.position = new Vector3(60, pool_cs.transform.position.y, Random.Range(-6.5f, -5.5f));
             newCar4.DOMoveX(-50, Random.Range(10f, 11f));
@@ -1133,7 +1131,7 @@ public class GM : MonoBehaviour
                 {
                     // Depth is negative below the surface, so it is negated before comparing with
                     // the positive target.
-                    if (((float)(-diver_cs.depth)) >= goals[k].taskTargetValue)
+                    if (-diver_cs.depth >= goals[k].taskTargetValue)
                     {
                         bools[k] = true;
                     }
@@ -1638,117 +1636,72 @@ public class GM : MonoBehaviour
             else
             {
                 #region goals 1
-                Tasks[] goals1_1 = goals_1_1;
-                Tasks[] goals1_2 = goals_1_2;
-                Tasks[] goals1_3 = goals_1_3;
-                Tasks[] goals1_4 = goals_1_4;
-                Tasks[] goals1_5 = goals_1_5;
-                Tasks[] goals1_6 = goals_1_6;
-                Tasks[] goals1_7 = goals_1_7;
-                Tasks[] goals1_8 = goals_1_8;
-
                 goals_1 = new[]
                 {
-                goals1_1,
-                goals1_2,
-                goals1_3,
-                goals1_4,
-                goals1_5,
-                goals1_6,
-                goals1_7,
-                goals1_8
+                goals_1_1,
+                goals_1_2,
+                goals_1_3,
+                goals_1_4,
+                goals_1_5,
+                goals_1_6,
+                goals_1_7,
+                goals_1_8
             };
                 #endregion
 
                 #region goals 2
-                Tasks[] goals2_1 = goals_2_1;
-                Tasks[] goals2_2 = goals_2_2;
-                Tasks[] goals2_3 = goals_2_3;
-                Tasks[] goals2_4 = goals_2_4;
-                Tasks[] goals2_5 = goals_2_5;
-                Tasks[] goals2_6 = goals_2_6;
-                Tasks[] goals2_7 = goals_2_7;
-                Tasks[] goals2_8 = goals_2_8;
-
                 goals_2 = new[]
                 {
-                goals2_1,
-                goals2_2,
-                goals2_3,
-                goals2_4,
-                goals2_5,
-                goals2_6,
-                goals2_7,
-                goals2_8
+                goals_2_1,
+                goals_2_2,
+                goals_2_3,
+                goals_2_4,
+                goals_2_5,
+                goals_2_6,
+                goals_2_7,
+                goals_2_8
             };
                 #endregion
 
                 #region goals 3
-                Tasks[] goals3_1 = goals_3_1;
-                Tasks[] goals3_2 = goals_3_2;
-                Tasks[] goals3_3 = goals_3_3;
-                Tasks[] goals3_4 = goals_3_4;
-                Tasks[] goals3_5 = goals_3_5;
-                Tasks[] goals3_6 = goals_3_6;
-                Tasks[] goals3_7 = goals_3_7;
-                Tasks[] goals3_8 = goals_3_8;
-
                 goals_3 = new[]
                 {
-                goals3_1,
-                goals3_2,
-                goals3_3,
-                goals3_4,
-                goals3_5,
-                goals3_6,
-                goals3_7,
-                goals3_8
+                goals_3_1,
+                goals_3_2,
+                goals_3_3,
+                goals_3_4,
+                goals_3_5,
+                goals_3_6,
+                goals_3_7,
+                goals_3_8
             };
                 #endregion
 
                 #region goals 4
-                Tasks[] goals4_1 = goals_4_1;
-                Tasks[] goals4_2 = goals_4_2;
-                Tasks[] goals4_3 = goals_4_3;
-                Tasks[] goals4_4 = goals_4_4;
-                Tasks[] goals4_5 = goals_4_5;
-                Tasks[] goals4_6 = goals_4_6;
-                Tasks[] goals4_7 = goals_4_7;
-                Tasks[] goals4_8 = goals_4_8;
-
                 goals_4 = new[]
                 {
-                goals4_1,
-                goals4_2,
-                goals4_3,
-                goals4_4,
-                goals4_5,
-                goals4_6,
-                goals4_7,
-                goals4_8
+                goals_4_1,
+                goals_4_2,
+                goals_4_3,
+                goals_4_4,
+                goals_4_5,
+                goals_4_6,
+                goals_4_7,
+                goals_4_8
             };
                 #endregion
 
                 #region goals 5
-                Tasks[] goals5_1 = goals_5_1;
-                Tasks[] goals5_2 = goals_5_2;
-                Tasks[] goals5_3 = goals_5_3;
-                Tasks[] goals5_4 = goals_5_4;
-                Tasks[] goals5_5 = goals_5_5;
-                Tasks[] goals5_6 = goals_5_6;
-                Tasks[] goals5_7 = goals_5_7;
-                Tasks[] goals5_8 = goals_5_8;
-
                 goals_5 = new[]
                 {
-                goals5_1,
-                goals5_2,
-                goals5_3,
-                goals5_4,
-                goals5_5,
-                goals5_6,
-                goals5_7,
-                goals5_8
+                goals_5_1,
+                goals_5_2,
+                goals_5_3,
+                goals_5_4,
+                goals_5_5,
+                goals_5_6,
+                goals_5_7,
+                goals_5_8
             };
                 #endregion
 

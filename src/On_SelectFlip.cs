@@ -16,7 +16,7 @@ public class On_SelectFlip : MonoBehaviour
 	{
 		isBought = SaveGame.Load<bool>("flip_"+flipIndex+"_bought");
 		// Compares against the GM's current flip.
-		isSelected = GM.flipIndex == flipIndex ? true : false;
+		isSelected = GM.flipIndex == flipIndex;
 
 		if(isSelected == true || isBought == true)
 		{

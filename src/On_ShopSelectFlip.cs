@@ -16,7 +16,7 @@ public class On_ShopSelectFlip : MonoBehaviour
 	void Start()
 	{
 		isBought = SaveGame.Load<bool>("flip_"+flipIndex+"_bought");
-		isSelected = GM.flipIndex == flipIndex ? true : false;
+		isSelected = GM.flipIndex == flipIndex;
 
 		if(isSelected == true || isBought == true)
 		{
