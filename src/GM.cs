@@ -734,7 +734,7 @@ public class GM : MonoBehaviour
         if (showTutorial) return;
 
         // A single goal goes in the middle slot, goalsText[1]. ShowStats and GameOver use the same
-        // slot through pluss and bools.Length == 1.
+        // slot through slotOffset and goalsMet.Length == 1.
         if (goals.Length == 1)
         {
             string addition = "";
@@ -979,9 +979,9 @@ public class GM : MonoBehaviour
             stats[_index].text = "DUCK\nDEPTH\n<size=36>" + _value + "m";
         }
 
-        // pluss shifts a single goal into the middle slot 1 so its live value lines up with
+        // slotOffset shifts a single goal into the middle slot 1 so its live value lines up with
         // goalsText[1].
-        int pluss = goals.Length == 1 ? 1 : 0;
+        int slotOffset = goals.Length == 1 ? 1 : 0;
         for (int i = 0; i < goals.Length; i++)
         {
             if (goals[i].taskName == "flips" && _index == 0)
@@ -989,77 +989,77 @@ public class GM : MonoBehaviour
                 if (_value >= goals[i].taskTargetValue)
                 {
                     stats[_index].color = green;
-                    currentValuesText[i + pluss].color = green;
+                    currentValuesText[i + slotOffset].color = green;
 
                     // With the A/B flag on, particles mark a clear overshoot: 1.5 flips, 3 entry
                     // points, 10 m depth, or more than 5 m of duck depth.
                     if (abtests_cs.AB_rewardingAnimationScore && (_value - goals[i].taskTargetValue >= 1.5f))
                     {
-                        psExceedGoal[i + pluss].gameObject.SetActive(true);
+                        psExceedGoal[i + slotOffset].gameObject.SetActive(true);
                     }
                 }
 
-                currentValuesText[i + pluss].text = "" + _value;
+                currentValuesText[i + slotOffset].text = "" + _value;
             }
             else if (goals[i].taskName == "duck" && _index == 1)
             {
                 if (_value >= goals[i].taskTargetValue)
                 {
                     stats[_index].color = green;
-                    currentValuesText[i + pluss].color = green;
+                    currentValuesText[i + slotOffset].color = green;
                 }
-                currentValuesText[i + pluss].text = "" + _value;
+                currentValuesText[i + slotOffset].text = "" + _value;
             }
             else if (goals[i].taskName == "entry" && _index == 2)
             {
                 if (_value >= goals[i].taskTargetValue)
                 {
                     stats[_index].color = green;
-                    currentValuesText[i + pluss].color = green;
+                    currentValuesText[i + slotOffset].color = green;
 
                     if (abtests_cs.AB_rewardingAnimationScore && (_value - goals[i].taskTargetValue >= 3f))
                     {
-                        psExceedGoal[i + pluss].gameObject.SetActive(true);
+                        psExceedGoal[i + slotOffset].gameObject.SetActive(true);
                     }
                 }
-                currentValuesText[i + pluss].text = "" + _value + "/10";
+                currentValuesText[i + slotOffset].text = "" + _value + "/10";
             }
             else if (goals[i].taskName == "depth" && _index == 3)
             {
                 if (_value >= goals[i].taskTargetValue)
                 {
                     stats[_index].color = green;
-                    currentValuesText[i + pluss].color = green;
+                    currentValuesText[i + slotOffset].color = green;
                     if (abtests_cs.AB_rewardingAnimationScore && (_value - goals[i].taskTargetValue >= 10f))
                     {
-                        psExceedGoal[i + pluss].gameObject.SetActive(true);
+                        psExceedGoal[i + slotOffset].gameObject.SetActive(true);
                     }
                 }
-                currentValuesText[i + pluss].text = "" + _value + "m";
+                currentValuesText[i + slotOffset].text = "" + _value + "m";
             }
             else if (goals[i].taskName == "touchdown" && _index == 4)
             {
                 if (_value >= goals[i].taskTargetValue)
                 {
                     stats[_index].color = green;
-                    currentValuesText[i + pluss].color = green;
+                    currentValuesText[i + slotOffset].color = green;
                 }
-                currentValuesText[i + pluss].text = "" + _value;
+                currentValuesText[i + slotOffset].text = "" + _value;
             }
             else if (goals[i].taskName == "duckDepth" && _index == 5)
             {
                 if (_value >= goals[i].taskTargetValue)
                 {
                     stats[_index].color = green;
-                    currentValuesText[i + pluss].color = green;
+                    currentValuesText[i + slotOffset].color = green;
 
                     if (abtests_cs.AB_rewardingAnimationScore && (_value - goals[i].taskTargetValue > 5))
                     {
-                        psExceedGoal[i + pluss].gameObject.SetActive(true);
+                        psExceedGoal[i + slotOffset].gameObject.SetActive(true);
                     }
 
                 }
-                currentValuesText[i + pluss].text = "" + _value + "m";
+                currentValuesText[i + slotOffset].text = "" + _value + "m";
             }
         }
 
@@ -1086,7 +1086,7 @@ public class GM : MonoBehaviour
         }
 
         gameover = true;
-        bool[] bools = new bool[goals.Length];
+        bool[] goalsMet = new bool[goals.Length];
 
         // Goals are checked only for _index 1. For any other index every bool stays false, so the
         // dive counts as failed.
@@ -1098,33 +1098,33 @@ public class GM : MonoBehaviour
                 {
                     if (diver_cs.flipCount >= goals[k].taskTargetValue)
                     {
-                        bools[k] = true;
+                        goalsMet[k] = true;
                     }
                     else
                     {
-                        bools[k] = false;
+                        goalsMet[k] = false;
                     }
                 }
                 else if (goals[k].taskName == "duck")
                 {
                     if (diver_cs.ducksHit >= goals[k].taskTargetValue)
                     {
-                        bools[k] = true;
+                        goalsMet[k] = true;
                     }
                     else
                     {
-                        bools[k] = false;
+                        goalsMet[k] = false;
                     }
                 }
                 else if (goals[k].taskName == "entry")
                 {
                     if (diver_cs.entryScore >= goals[k].taskTargetValue)
                     {
-                        bools[k] = true;
+                        goalsMet[k] = true;
                     }
                     else
                     {
-                        bools[k] = false;
+                        goalsMet[k] = false;
                     }
                 }
                 else if (goals[k].taskName == "depth")
@@ -1133,22 +1133,22 @@ public class GM : MonoBehaviour
                     // the positive target.
                     if (-diver_cs.depth >= goals[k].taskTargetValue)
                     {
-                        bools[k] = true;
+                        goalsMet[k] = true;
                     }
                     else
                     {
-                        bools[k] = false;
+                        goalsMet[k] = false;
                     }
                 }
                 else if (goals[k].taskName == "touchdown")
                 {
                     if (diver_cs.touchdown >= goals[k].taskTargetValue)
                     {
-                        bools[k] = true;
+                        goalsMet[k] = true;
                     }
                     else
                     {
-                        bools[k] = false;
+                        goalsMet[k] = false;
                     }
                 }
                 else if (goals[k].taskName == "duckDepth")
@@ -1156,19 +1156,19 @@ public class GM : MonoBehaviour
                     // Duck depth is negative too. This reads the scene object named "Duck".
                     if (-GameObject.Find("Duck").GetComponent<Duck>().depth >= goals[k].taskTargetValue)
                     {
-                        bools[k] = true;
+                        goalsMet[k] = true;
                     }
                     else
                     {
-                        bools[k] = false;
+                        goalsMet[k] = false;
                     }
                 }
             }
         }
 
-        if (bools.Length == 1)
+        if (goalsMet.Length == 1)
         {
-            if (bools[0])
+            if (goalsMet[0])
             {
                 goalsText[1].color = green;
                 goalCheckMarks[1].SetActive(true);
@@ -1178,38 +1178,38 @@ public class GM : MonoBehaviour
                 goalXMarks[1].SetActive(true);
             }
         }
-        else if (bools.Length == 2)
+        else if (goalsMet.Length == 2)
         {
-            if (bools[0] && bools[1])
+            if (goalsMet[0] && goalsMet[1])
             {
                 goalsText[0].color = green;
                 goalsText[1].color = green;
                 goalCheckMarks[0].SetActive(true);
                 goalCheckMarks[1].SetActive(true);
             }
-            else if (bools[0] && !bools[1])
+            else if (goalsMet[0] && !goalsMet[1])
             {
                 goalsText[0].color = green;
                 goalCheckMarks[0].SetActive(true);
                 goalXMarks[1].SetActive(true);
             }
-            else if (!bools[0] && bools[1])
+            else if (!goalsMet[0] && goalsMet[1])
             {
                 goalsText[1].color = green;
                 goalXMarks[0].SetActive(true);
                 goalCheckMarks[1].SetActive(true);
             }
-            else if (!bools[0] && !bools[1])
+            else if (!goalsMet[0] && !goalsMet[1])
             {
                 goalXMarks[0].SetActive(true);
                 goalXMarks[1].SetActive(true);
             }
         }
-        else if (bools.Length == 3)
+        else if (goalsMet.Length == 3)
         {
-            for (int k = 0; k < bools.Length; k++)
+            for (int k = 0; k < goalsMet.Length; k++)
             {
-                if (bools[k])
+                if (goalsMet[k])
                 {
                     goalsText[k].color = green;
                     goalCheckMarks[k].SetActive(true);
@@ -1226,18 +1226,18 @@ public class GM : MonoBehaviour
             item.DOLocalRotate(transform.right * -20, 1, RotateMode.LocalAxisAdd).SetDelay(Random.value).SetLoops(-1, LoopType.Yoyo);
         }
         // attempts is decremented before the checks below. A win on the first try leaves attempts
-        // at attemptsMax-1, which earns the 50 ring bonus.
+        // at attemptsMax-1, which earns the 50 first-try bonus.
         attempts--;
 
-        // All goals must be met. With no goals at all, flag stays true.
-        bool flag = true;
-        foreach (bool item in bools)
+        // All goals must be met. With no goals at all, allGoalsMet stays true.
+        bool allGoalsMet = true;
+        foreach (bool item in goalsMet)
         {
-            flag &= item;
+            allGoalsMet &= item;
         }
 
-        int ringBonus = 0;
-        if (flag)
+        int firstTryBonus = 0;
+        if (allGoalsMet)
         {
             if (abtests_cs.AB_changeDiverColorOnWin)
             {
@@ -1251,7 +1251,7 @@ public class GM : MonoBehaviour
 
             if (attempts == attemptsMax - 1)
             {
-                ringBonus = 50;
+                firstTryBonus = 50;
                 ShowAwards(4);
             }
             foreach (var item in starBorders)
@@ -1314,7 +1314,7 @@ public class GM : MonoBehaviour
         statsContainer.DOAnchorPosX(0, 0.75f);
         statsContainer.DOSizeDelta(new Vector2(500, statsContainer.sizeDelta.y), 0.75f);
 
-        // Each popup shows the points one stat adds. The multipliers match score2 below.
+        // Each popup shows the points one stat adds. The multipliers match diveScore below.
         if ((-diver_cs.depth) > 0)
         {
             TextMeshProUGUI xp = Instantiate(stats[3], stats[3].rectTransform.parent);
@@ -1360,37 +1360,37 @@ public class GM : MonoBehaviour
         // and 50 per ducksHitPerfect. For example, -12 m depth, 2 flips, entry 7 and one duck hit
         // at -3 m on the first try gives 12+20+70+10+30+50 = 192, before the ducksHitPerfect
         // bonus.
-        int score2 = (int)(((-diver_cs.depth) * 1f) + ((diver_cs.flipCount) * 10f) + ((diver_cs.entryScore) * 10f) + ((diver_cs.touchdown) * 100f) + ((diver_cs.ducksHit) * 10f) + ((diver_cs.duck_cs.depth) * -10f)
-                + (lordOfTheRings ? 200 : 0)) + ringBonus + ((diver_cs.ducksHitPerfect) * 50);
+        int diveScore = (int)(((-diver_cs.depth) * 1f) + ((diver_cs.flipCount) * 10f) + ((diver_cs.entryScore) * 10f) + ((diver_cs.touchdown) * 100f) + ((diver_cs.ducksHit) * 10f) + ((diver_cs.duck_cs.depth) * -10f)
+                + (lordOfTheRings ? 200 : 0)) + firstTryBonus + ((diver_cs.ducksHitPerfect) * 50);
         // score started from the saved total, but it is written back only on a win. Points from
         // failed dives are shown and are not kept after a restart.
-        score += score2;
+        score += diveScore;
 
         string lord = lordOfTheRings ? "<color=#00FF00>LORD OF\nTHE RINGS\n\n+200</color>\n\n\n" : "";
         wellDoneText.gameObject.SetActive(true);
 
-        if (flag)
+        if (allGoalsMet)
         {
-            wellDoneText.text = "<color=#00FF00>LEVEL UP!</color>\n\n<size=50%>" + lord + "SCORE\n\n+" + score2 + "\n\n\nTOTAL\n\n" + score;
+            wellDoneText.text = "<color=#00FF00>LEVEL UP!</color>\n\n<size=50%>" + lord + "SCORE\n\n+" + diveScore + "\n\n\nTOTAL\n\n" + score;
             restartButtons[0].SetActive(true);
         }
         else if (attempts == 0)
         {
-            wellDoneText.text = "<color=#FF0073>LEVEL DOWN</color>\n\n<size=50%>" + lord + "SCORE\n\n+" + score2 + "\n\n\nTOTAL\n\n" + score;
+            wellDoneText.text = "<color=#FF0073>LEVEL DOWN</color>\n\n<size=50%>" + lord + "SCORE\n\n+" + diveScore + "\n\n\nTOTAL\n\n" + score;
             restartButtons[1].SetActive(true);
         }
         else
         {
-            wellDoneText.text = "TRY AGAIN\n\n<size=50%>" + lord + "SCORE\n\n+" + score2 + "\n\n\nTOTAL\n\n" + score;
+            wellDoneText.text = "TRY AGAIN\n\n<size=50%>" + lord + "SCORE\n\n+" + diveScore + "\n\n\nTOTAL\n\n" + score;
             restartButtons[2].SetActive(true);
         }
 
         goUI.DOAnchorPosY(390, 0.75f).SetEase(Ease.OutBounce);
         bottomButtonsOnGO.gameObject.SetActive(true);
-        if (flag)
+        if (allGoalsMet)
         {
             goScoreText.gameObject.SetActive(true);
-            goScoreText.text = "+" + score2;
+            goScoreText.text = "+" + diveScore;
             goButtons[0].SetActive(true);
             SaveGame.Save<int>("score", score);
 
@@ -1428,7 +1428,7 @@ public class GM : MonoBehaviour
 
         // Failed stages past level 1 offer a rewarded-video skip. This happens only once more than
         // 30 seconds have passed since app start and an ad is ready.
-        if (!flag && level > 1)
+        if (!allGoalsMet && level > 1)
         {
             if (Time.time > 30f)
             {
