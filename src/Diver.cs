@@ -468,7 +468,7 @@ public class Diver : MonoBehaviour
             // term. Example: with the pool at y = -2.3 and an angle of 2, the drag is 0.75*2 +
             // (-22.5/45) = 1.0.
             rb.drag = 0.75f * (1 + 2.3f / (-pool.position.y)) + (diveAngle / 45);
-            StartCoroutine(ChangeAngularDrag());
+            StartCoroutine(StopSpinning());
 
             cam_cs.Underwater();
 
@@ -708,7 +708,7 @@ public class Diver : MonoBehaviour
         rb.AddTorque(transform.right * rotPower * Time.deltaTime);
     }
 
-    IEnumerator ChangeAngularDrag()
+    IEnumerator StopSpinning()
     {
         // Spin is zeroed at entry so the body stops rotating once it is in the water.
         rb.angularVelocity = Vector3.zero;
@@ -734,13 +734,13 @@ public class Diver : MonoBehaviour
     /// </summary>
     private void CalcArrowsPosition()
     {
-        Vector3 tmp = transform.position;
+        Vector3 landing = transform.position;
         Vector3 vel = transform.up * arrowFactor;
 
-        while (tmp.y > pool.position.y)
+        while (landing.y > pool.position.y)
         {
             vel.y -= 9.81f * Time.deltaTime * 4f;
-            tmp += vel * Time.deltaTime * 4f;
+            landing += vel * Time.deltaTime * 4f;
 
             // When paused, deltaTime is 0 and the path would never descend, so the loop breaks.
             if (Time.timeScale == 0) break;
@@ -748,7 +748,7 @@ public class Diver : MonoBehaviour
 
         Vector3 newPosition = arrows.position;
 
-        newPosition.z = tmp.z;
+        newPosition.z = landing.z;
 
         arrows.position = newPosition;
     }

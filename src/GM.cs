@@ -1716,9 +1716,9 @@ public class GM : MonoBehaviour
                 // Below level 13 only goal sets 6 and 7 can be picked; from 13 on any of 0 to 7
                 // can be. The chosen index is saved under "level-subLevel" so retries keep the
                 // same set.
-                int initI = 0;
-                if (level < 13) { initI = 6; }
-                int index = UnityEngine.Random.Range(initI, 8);
+                int firstIndex = 0;
+                if (level < 13) { firstIndex = 6; }
+                int index = UnityEngine.Random.Range(firstIndex, 8);
                 if (SaveGame.Exists(level + "-" + subLevel))
                 {
                     index = SaveGame.Load<int>(level + "-" + subLevel);

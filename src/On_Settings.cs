@@ -57,7 +57,7 @@ public class On_Settings : MonoBehaviour
 		// The button stays disabled until the tween's OnComplete callback enables it again.
 		settingsButton.enabled = false;
 		settingsImg.sprite = collapseSprite;
-		bg.DOSizeDelta(new Vector2(100,600), .5f).SetUpdate(true).OnComplete(Sl);
+		bg.DOSizeDelta(new Vector2(100,600), .5f).SetUpdate(true).OnComplete(OnExpandFinished);
 		for(int i=0; i<buttons.Length; i++)
 		{
 			// Reveals are spread over the same half second as the background tween, e.g. 4 buttons
@@ -82,7 +82,7 @@ public class On_Settings : MonoBehaviour
 		animationFinished = false;
 		settingsButton.enabled = false;
 		settingsImg.sprite = expandSprite;
-		bg.DOSizeDelta(new Vector2(100,100), .5f).SetUpdate(true).OnComplete(Sm);
+		bg.DOSizeDelta(new Vector2(100,100), .5f).SetUpdate(true).OnComplete(OnCollapseFinished);
 		// Hides buttons in reverse order of their reveal.
 		for(int i=buttons.Length-1; i>=0; i--)
 		{
@@ -101,12 +101,12 @@ public class On_Settings : MonoBehaviour
 			}
 		}
 	}
-	void Sl()
+	void OnExpandFinished()
 	{
 		animationFinished = true;
 		settingsButton.enabled = true;
 	}
-	void Sm()
+	void OnCollapseFinished()
 	{
 		animationFinished = true;
 		settingsButton.enabled = true;

@@ -50,11 +50,11 @@ public class On_ShopSelectFlip : MonoBehaviour
 				{
 					// The save gets the final score at once, e.g. 5000 − 1200 = 3800, while the
 					// tween counts the display down over 0.75 s.
-					int sc = score - price;
-					SaveGame.Save<int>("score", sc);
+					int scoreLeft = score - price;
+					SaveGame.Save<int>("score", scoreLeft);
 					SaveGame.Save<bool>("flip_"+flipIndex+"_bought", true);
 					isBought = true;
-					DOTween.To(()=> GM.scoreTotal, x=> GM.scoreTotal = x, sc, .75f).OnUpdate(()=>{GM.scoreText.text = "" + GM.scoreTotal;});
+					DOTween.To(()=> GM.scoreTotal, x=> GM.scoreTotal = x, scoreLeft, .75f).OnUpdate(()=>{GM.scoreText.text = "" + GM.scoreTotal;});
 				}
 				// Makes the start screen show on the next load of the main scene.
 				SaveGame.Save<bool>("show_start_screen", true);
